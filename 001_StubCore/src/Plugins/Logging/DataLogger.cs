@@ -1,0 +1,24 @@
+using StubCore.Entities;
+using StubCore.Plugins.DataOperations;
+using StubCore.Plugins.Repositories;
+using StubCore.Entities.Old;
+
+namespace StubCore.Plugins.Logging
+{
+    /// <summary>
+    /// Base logger; every subclass and instance shares one static NLog logger named after this
+    /// class.
+    /// </summary>
+    public class DataLogger
+    {
+        public static readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
+
+        public void WriteInputMessage()
+        {
+        }
+
+        public void WriteOutputMessage() { }
+
+       
+    }
+}

@@ -1,0 +1,21 @@
+using StubCore.Entities;
+using StubCore.Plugins.Result;
+using System.Web;
+using StubCore.Plugins.DataCollector;
+using StubCore.Plugins.Routing;
+
+namespace StubCore.Plugins.Routing
+{
+    public class RoutingOperations
+    {
+        /// <summary>
+        /// Always returns the same reference whatever id is passed, so the redirect branch is
+        /// always taken.
+        /// </summary>
+        public string GetProfileReference(string id)
+        {
+            return "sampleprofile";
+        }
+
+    }
+}
