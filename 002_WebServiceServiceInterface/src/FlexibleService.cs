@@ -3,7 +3,6 @@ using System;
 
 using WebService.ServiceModel;
 
-using StubCore.Utilities;
 using StubCore.Plugins.QueryOperations;
 
 

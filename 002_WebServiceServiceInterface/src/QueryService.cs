@@ -2,7 +2,6 @@ using ServiceStack;
 
 using WebService.ServiceModel;
 
-using StubCore.Utilities;
 using StubCore.Plugins.QueryOperations;
 
 namespace WebService.ServiceInterface

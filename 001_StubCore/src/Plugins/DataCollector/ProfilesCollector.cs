@@ -26,10 +26,10 @@ namespace StubCore.Plugins.DataCollector
         public int GetLastID()
         {
             var index = 0;
-            var _profilesList = GetFiles<Entities.Profile>();
+            var _profilesList = GetFiles<ProfileItem>();
             if (_profilesList.Count > 0)
             {
-                index = _profilesList.MaxBy(profile => profile.id).id;
+                index = _profilesList.MaxBy(profile => profile.id).First().id;
             }
             else
             {

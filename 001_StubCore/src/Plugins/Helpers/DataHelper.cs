@@ -6,6 +6,7 @@ using System.Net;
 using System.Web;
 using System.Web.Script.Serialization;
 using System.IO;
+using File = System.IO.File;
 using StubCore.Entities;
 using StubCore.Plugins.DataOperations;
 using System.Security.Cryptography;

@@ -1,5 +1,4 @@
 using StubCore.Entities;
-using StubCore.Plugins.Result;
 using System.Web;
 using StubCore.Plugins.DataCollector;
 using StubCore.Plugins.Routing;
