@@ -90,8 +90,8 @@ namespace WebService.ServiceInterface
 
             if (init_response.isCompleted)
             {
-                object _response = data._response._jsonResponse.ToString();
-                if (string.IsNullOrEmpty(data._response._jsonResponse.ToString()))
+                object _response = data._response._jsonResponse?.ToString();
+                if (string.IsNullOrEmpty((string)_response))
                     _response = data._response._xmlResponse;
 
                 return new HttpResult(_response, data._response._contentType, data._response._statusCode)

@@ -61,7 +61,7 @@ namespace StubCore.Plugins.QueryOperations
 
         public List<string> CheckFilesList(string files)
         {
-            List<string> _files = new List<string>(files.Split(','));
+            List<string> _files = string.IsNullOrEmpty(files) ? null : new List<string>(files.Split(','));
 
             return _files;
         }
