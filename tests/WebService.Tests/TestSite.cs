@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
+using System.Web.Script.Serialization;
+using StubCore.Entities;
+using File = System.IO.File;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,8 +22,9 @@ namespace WebService.Tests
 
         public TestSite()
         {
-            Directory.CreateDirectory(Path.Combine(Root, "App_Data/json/profiles"));
-            Directory.CreateDirectory(Path.Combine(Root, "App_Data/json/temp_profiles"));
+            var site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data");
+            foreach (var file in Directory.GetFiles(site, "*", SearchOption.AllDirectories))
+                Write(file.Substring(site.Length + 1), File.ReadAllText(file));
             Thread.GetDomain().SetData(".appVPath", "/");
             Thread.GetDomain().SetData(".appPath", Root);
             HttpContext.Current = new HttpContext(new Worker(Root));
@@ -34,6 +39,17 @@ namespace WebService.Tests
         {
             Directory.CreateDirectory(Path.GetDirectoryName(PathOf(file)));
             File.WriteAllText(PathOf(file), text);
+        }
+
+        /// <summary>
+        /// Saves the profile with its response files, given as name and content.
+        /// </summary>
+        public void Profile(JsonProfile profile, params (string name, string content)[] files)
+        {
+            profile.profileFiles = files.Select(file => file.name).ToList();
+            Write("json/profiles/" + profile.reference + ".json", new JavaScriptSerializer().Serialize(profile));
+            foreach (var file in files)
+                Write("profileFiles/" + profile.reference + "/" + file.name, file.content);
         }
 
         public void Dispose()
