@@ -14,7 +14,7 @@ using Xunit;
 namespace WebService.Tests
 {
     /// <summary>
-    /// A temporary site folder with App_Data, mapped through HttpContext.Current as under ASP.NET.
+    /// A temporary copy of the site's Web.config and App_Data, mapped through HttpContext.Current as under ASP.NET.
     /// </summary>
     public sealed class TestSite : IDisposable
     {
@@ -22,11 +22,16 @@ namespace WebService.Tests
 
         public TestSite()
         {
-            var site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data");
+            var site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Site");
             foreach (var file in Directory.GetFiles(site, "*", SearchOption.AllDirectories))
-                Write(file.Substring(site.Length + 1), File.ReadAllText(file));
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Root, file.Substring(site.Length + 1))));
+                File.Copy(file, Path.Combine(Root, file.Substring(site.Length + 1)));
+            }
             Thread.GetDomain().SetData(".appVPath", "/");
             Thread.GetDomain().SetData(".appPath", Root);
+            // Mono's mark of a hosted application: the configuration is then read from Root/Web.config.
+            Thread.GetDomain().SetData(".:!MonoAspNetHostedApp!:.", "yes");
             HttpContext.Current = new HttpContext(new Worker(Root));
         }
 
