@@ -37,6 +37,18 @@ namespace WebService.Tests
             return new DataHelper().GetProfileData(reference);
         }
 
+        /// <summary>
+        /// As the profile editor does before a save: the request's lists merged with the saved
+        /// profile and the edit session.
+        /// </summary>
+        private static void Merge(Profile profile)
+        {
+            var merge = new TempFilesOperations(profile.tempID);
+            profile.pXmlNodesList = merge.GetNodeTempData(profile);
+            profile.pNameSpaces = merge.GetNameSpaceTempData(profile);
+            profile.pFiles = merge.GetProfileFiles(profile);
+        }
+
         private static bool Edit(NodeData node, string type, bool add)
         {
             var edit = new TempDataOperations(node, type);
@@ -62,10 +74,7 @@ namespace WebService.Tests
                     pFiles = new List<string>(),
                     pFileData = new HttpPostedFileBase[] { new Upload("order.xml"), new Upload("invoice.xml") }
                 };
-                var merge = new TempFilesOperations(tempID);
-                profile.pXmlNodesList = merge.GetNodeTempData(profile);
-                profile.pNameSpaces = merge.GetNameSpaceTempData(profile);
-                profile.pFiles = merge.GetProfileFiles(profile);
+                Merge(profile);
 
                 var result = new ProfileDataClass().SaveProfileData(profile, true);
 
@@ -84,10 +93,7 @@ namespace WebService.Tests
                     pid = 0, pref = "shop", pname = "Shop 2", pXmlNodesList = new List<string>(), pNameSpaces = new List<TType>(),
                     pFiles = new List<string>(), pFileData = new HttpPostedFileBase[] { null }
                 };
-                merge = new TempFilesOperations(null);
-                again.pXmlNodesList = merge.GetNodeTempData(again);
-                again.pNameSpaces = merge.GetNameSpaceTempData(again);
-                again.pFiles = merge.GetProfileFiles(again);
+                Merge(again);
                 Assert.True(new ProfileDataClass().SaveProfileData(again, false).isCompleted);
 
                 Assert.Equal("Shop 2", new DataHelper().GetListOfProfiles().profiles.Single().name);
