@@ -76,12 +76,24 @@ namespace StubCore.Plugins.Helpers
 
         public bool DeleteProfile(string reference)
         {
-            return DeleteFile("~/App_Data/json/profiles/" + reference + ".json");
+            string route = "~/App_Data/json/profiles/" + reference + ".json";
+            if (!IsInsideFolder(HttpContext.Current.Server.MapPath("~/App_Data/json/profiles/"), HttpContext.Current.Server.MapPath(route)))
+            {
+                return false;
+            }
+
+            return DeleteFile(route);
         }
 
         public bool DeleteProfileDataFiles(string reference)
         {
-            return DeleteDirectory("~/App_Data/profileFiles/" + reference);
+            string dir = "~/App_Data/profileFiles/" + reference;
+            if (!IsInsideFolder(HttpContext.Current.Server.MapPath("~/App_Data/profileFiles/"), HttpContext.Current.Server.MapPath(dir)))
+            {
+                return false;
+            }
+
+            return DeleteDirectory(dir);
         }
 
         public JsonProfile GetProfileData(string reference)
