@@ -116,6 +116,35 @@ namespace WebService.Tests
                 Assert.Equal("api", new DataHelper().GetListOfProfiles().profiles.Single().reference);
                 Assert.False(File.Exists(site.PathOf("json/profiles/shop.json")));
                 Assert.False(Directory.Exists(site.PathOf("profileFiles/shop")));
+
+                site.Profile(new JsonProfile { reference = "api" });
+                result = new ProfileDataClass().DeleteProfile("api");
+                Assert.True(result.isCompleted && !result.isError, result.message);
+                Assert.Empty(new DataHelper().GetListOfProfiles().profiles);
+            }
+        }
+
+        [Fact]
+        public void SaveReportsAFailureWhenTheProfileCannotBeSaved()
+        {
+            using (var site = new TestSite())
+            {
+                var profile = new Profile
+                {
+                    pref = "shop", pname = "Shop", pXmlNodesList = new List<string>(), pNameSpaces = new List<TType>(), pFiles = new List<string>()
+                };
+
+                var thrown = new ProfileDataClass().SaveProfileData(profile, true);
+                Assert.False(thrown.isCompleted);
+                Assert.True(thrown.isError);
+                Assert.StartsWith("Can't save the profile: Object reference not set to an instance of an object", thrown.message);
+
+                Directory.Delete(site.PathOf("json/profiles"), true);
+                profile.pFileData = new HttpPostedFileBase[] { null };
+                var failed = new ProfileDataClass().SaveProfileData(profile, true);
+                Assert.False(failed.isCompleted);
+                Assert.True(failed.isError);
+                Assert.Equal("Can't save profile file with ID: 0", failed.message);
             }
         }
 

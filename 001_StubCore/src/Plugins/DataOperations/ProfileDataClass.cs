@@ -44,24 +44,32 @@ namespace StubCore.Plugins.DataOperations
 
                 if (!_dhelper.SaveFile(newJsonObject.GetStringProfileList(profiles))) {
                     _odata.SetMessage("Can't save the list");
+                    _odata.SetComplete(false);
+                    _odata.SetError(true);
                     return _odata._opr;
                 }
 
                 if (!SaveProfileFile(tempList, newProfile))
                 {
                     _odata.SetMessage("Can't save profile file with ID: " + newProfile.pid);
+                    _odata.SetComplete(false);
+                    _odata.SetError(true);
                     return _odata._opr;
                 }
 
                 if (!SaveProfileDataFiles(newProfile))
                 {
                     _odata.SetMessage("Can't save the data files for profile with ID: " + newProfile.pid);
+                    _odata.SetComplete(false);
+                    _odata.SetError(true);
                     return _odata._opr;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                _odata.SetMessage("Can't create the object of json list");
+                _odata.SetMessage("Can't save the profile: " + ex.Message);
+                _odata.SetComplete(false);
+                _odata.SetError(true);
                 return _odata._opr;
             }
 
@@ -107,18 +115,24 @@ namespace StubCore.Plugins.DataOperations
             if (!dhelper.SaveFile(jsonObject.GetStringProfileList(list)))
             {
                 _odata.SetMessage("Can't update file with list of profiles");
+                _odata.SetComplete(false);
+                _odata.SetError(true);
                 return _odata._opr;
             }
 
             if (!dhelper.DeleteProfile(_refID))
             {
                 _odata.SetMessage("Can't delete profile file");
+                _odata.SetComplete(false);
+                _odata.SetError(true);
                 return _odata._opr;
             }
 
             if (!dhelper.DeleteProfileDataFiles(_refID))
             {
                 _odata.SetMessage("Can't delete data files of profile");
+                _odata.SetComplete(false);
+                _odata.SetError(true);
                 return _odata._opr;
             }
 

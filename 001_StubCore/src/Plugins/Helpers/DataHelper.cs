@@ -93,7 +93,7 @@ namespace StubCore.Plugins.Helpers
                 return false;
             }
 
-            return DeleteDirectory(dir);
+            return !Directory.Exists(HttpContext.Current.Server.MapPath(dir)) || DeleteDirectory(dir);
         }
 
         public JsonProfile GetProfileData(string reference)
