@@ -83,7 +83,7 @@ namespace WebService.Tests
                 Assert.Equal(1, list.lastID);
                 Assert.Equal("shop", list.profiles.Single().reference);
                 Assert.Equal(new[] { "Id", "File" }, Saved("shop").xmlNodes);
-                Assert.Equal(new[] { "ns10", "o" }, Saved("shop").nameSpaces.Select(space => space.id));
+                Assert.Equal(new[] { "ns10", "o", "ns1" }, Saved("shop").nameSpaces.Select(space => space.id));
                 Assert.Equal(new[] { "order.xml", "invoice.xml" }, Saved("shop").profileFiles);
                 Assert.Equal("<invoice />", File.ReadAllText(site.PathOf("profileFiles/shop/invoice.xml")));
                 Assert.Empty(Directory.GetFiles(site.PathOf("json/temp_profiles"), tempID + "*"));
@@ -158,12 +158,13 @@ namespace WebService.Tests
                 Assert.True(Edit(new NodeData { tempID = "t", nodeName = "File" }, "node", true));
                 Assert.True(Edit(new NodeData { tempID = "t", nodeName = "o", nodeValue = "urn:orders" }, "namespace", true));
                 Assert.True(Edit(new NodeData { tempID = "t", nodeName = "p", nodeValue = "urn:people" }, "namespace", true));
+                Assert.True(Edit(new NodeData { tempID = "t", nodeName = "p2", nodeValue = "urn:people2" }, "namespace", true));
                 Assert.True(Edit(new NodeData { tempID = "t", nodeName = "Id" }, "node", false));
                 Assert.True(Edit(new NodeData { tempID = "t", nodeName = "o" }, "namespace", false));
 
                 var json = new JsonDataOperationsClass();
                 Assert.Equal(new[] { "File" }, json.GetJNodes(new TempDataOperations(new NodeData { tempID = "t", nodeName = "x" }, "node").FindTempProfile().message).nodes);
-                Assert.Equal("p", json.GetJSpaces(new DataHelper().OpenTempFile("t", "namespace")).namespaces.Single().id);
+                Assert.Equal(new[] { "p2", "p" }, json.GetJSpaces(new DataHelper().OpenTempFile("t", "namespace")).namespaces.Select(space => space.id));
             }
         }
 

@@ -57,7 +57,7 @@ namespace StubCore.Plugins.DataOperations
                 {
                     foreach (var item in (_jdata.GetJSpaces(_opr.message)).namespaces)
                     {
-                        var keyVar = tnode.namespaces.Where(x => x.id.Contains(item.id)).FirstOrDefault();
+                        var keyVar = tnode.namespaces.Where(x => x.id == item.id).FirstOrDefault();
                         if (keyVar == null)
                         {
                             tnode.namespaces.Add(item);

@@ -73,9 +73,8 @@ namespace StubCore.Plugins.DataOperations
                 if (!string.IsNullOrEmpty(content))
                     foreach (TType _space in _json.GetJSpaces(content).namespaces)
                     {
-                        // Substring match on id: a temp namespace is skipped when any existing id
-                        // contains its id, e.g. existing "ns10" blocks a new "ns1".
-                        if (_namespaces.Where(x=>x.id.Contains(_space.id)).FirstOrDefault() == null)
+                        // Exact match on id: a temp namespace is skipped when an existing one has its id.
+                        if (_namespaces.Where(x=>x.id == _space.id).FirstOrDefault() == null)
                             _namespaces.Add(_space);
                     }
             }
