@@ -67,7 +67,7 @@ namespace WebService.Tests
                 ((IRouteHandler)new ProfileRouting()).GetHttpHandler(context).ProcessRequest(HttpContext.Current);
 
                 Assert.Equal(301, HttpContext.Current.Response.StatusCode);
-                Assert.Equal("Profile/Edit/" + reference, HttpContext.Current.Response.Headers["Location"]);
+                Assert.Equal("/Profile/Edit/" + reference, HttpContext.Current.Response.Headers["Location"]);
                 Assert.Equal(reference, route.Values["reference"]);
             }
         }

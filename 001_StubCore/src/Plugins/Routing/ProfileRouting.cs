@@ -27,9 +27,8 @@ namespace StubCore.Plugins.Routing
                 FillRequest(requestContext.RouteData.Values["controller"].ToString(), requestContext.RouteData.Values["action"].ToString(),
                     id, requestContext);
 
-                // Relative Location with no leading slash, so the browser resolves it against the
-                // current path.
-                return new RedirectHandler(requestContext.RouteData.Values["controller"].ToString() + "/" + requestContext.RouteData.Values["action"].ToString() + "/" + id);
+                // Location from the application's root, so it does not depend on the current path.
+                return new RedirectHandler(VirtualPathUtility.ToAbsolute("~/" + requestContext.RouteData.Values["controller"].ToString() + "/" + requestContext.RouteData.Values["action"].ToString() + "/" + id));
             }
             else
             {
