@@ -44,6 +44,7 @@ namespace WebService.Tests
         {
             Assert.Equal(HttpStatusCode.OK, result.StatusCode);
             Assert.Equal(Greeting, result.StatusDescription);
+            Assert.Equal("application/xml; encoding='utf-8'", result.ContentType);
             Assert.Equal("7", ((XElement)result.Response).Element("id").Value);
         }
 
@@ -88,6 +89,7 @@ namespace WebService.Tests
                 var result = Post("shop", "application/json", "{\"order\":{\"file\":\"order.json\"}}");
 
                 Assert.Equal(Greeting, result.StatusDescription);
+                Assert.Equal("application/json; encoding='utf-8'", result.ContentType);
                 Assert.Equal(7, (int)JObject.Parse((string)result.Response)["id"]);
             }
         }

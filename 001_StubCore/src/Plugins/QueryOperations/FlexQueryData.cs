@@ -94,11 +94,11 @@ namespace StubCore.Plugins.QueryOperations
                         switch (type)
                         {
                             case "json":
-                                _transportType = _qhelper._profile.transportType;
+                                _transportType = "application/json";
                                 SetJsonResponse(_opr.message);
                                 break;
                             default:
-                                _transportType = _qhelper._profile.transportType;
+                                _transportType = "application/xml";
                                 SetXmlResponse(_opr.message);
                                 break;
                         }                        
