@@ -44,8 +44,8 @@ namespace StubCore.Plugins.FileOperations
             if (File.Exists(_path))
             {
                 // Reads the local file by path through WebClient rather than File.ReadAllText.
-                var _client = new WebClient();
-                return _client.DownloadString(_path);
+                using (var _client = new WebClient())
+                    return _client.DownloadString(_path);
             }
             return _file;
         }

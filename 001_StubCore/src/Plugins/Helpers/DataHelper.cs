@@ -245,7 +245,6 @@ namespace StubCore.Plugins.Helpers
 
         public string OpenFile(string route = null)
         {
-            WebClient client = new WebClient();
             string contents = string.Empty;
 
             string _fullPath = HttpContext.Current.Server.MapPath(profilesPath);
@@ -258,7 +257,8 @@ namespace StubCore.Plugins.Helpers
             
             if (File.Exists(_fullPath))
             {
-                contents = client.DownloadString(_fullPath);
+                using (WebClient client = new WebClient())
+                    contents = client.DownloadString(_fullPath);
             }
 
             return contents;
@@ -269,6 +269,7 @@ namespace StubCore.Plugins.Helpers
             MD5 hash = MD5.Create();
             byte[] valueBytes = Encoding.ASCII.GetBytes(DateTime.Now.ToString());
             byte[] newHash = hash.ComputeHash(valueBytes);
+            hash.Dispose();
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < newHash.Length; i++)
             {
