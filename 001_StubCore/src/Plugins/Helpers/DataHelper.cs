@@ -88,12 +88,13 @@ namespace StubCore.Plugins.Helpers
         public bool DeleteProfileDataFiles(string reference)
         {
             string dir = "~/App_Data/profileFiles/" + reference;
-            if (!IsInsideFolder(HttpContext.Current.Server.MapPath("~/App_Data/profileFiles/"), HttpContext.Current.Server.MapPath(dir)))
+            string path = HttpContext.Current.Server.MapPath(dir);
+            if (!IsInsideFolder(HttpContext.Current.Server.MapPath("~/App_Data/profileFiles/"), path))
             {
                 return false;
             }
 
-            return !Directory.Exists(HttpContext.Current.Server.MapPath(dir)) || DeleteDirectory(dir);
+            return !Directory.Exists(path) || DeleteDirectory(dir);
         }
 
         public JsonProfile GetProfileData(string reference)
