@@ -80,7 +80,7 @@ namespace WebService.Tests
                 Assert.Equal(2, nodes.GetNodesCount(5));
                 Assert.Equal(0, nodes.GetNodesCount(7));
                 Assert.Equal(1, files.GetFilesCount(6));
-                Assert.Equal("o", spaces.GetNodesforProfile(5).Single().tag);
+                Assert.Equal("o", spaces.GetNamespacesForProfile(5).Single().tag);
                 Assert.Equal(new[] { 1, 2 }, values.GetValuesFile(1).Select(value => value.id));
                 Assert.Equal(3, values.GetValuesNode(3).Single().id);
                 Assert.Equal(new[] { 1, 3 }, values.GetAllValues(new List<int> { 1, 3 }).Select(value => value.id));

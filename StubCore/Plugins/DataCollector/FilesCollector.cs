@@ -46,8 +46,8 @@ namespace StubCore.Plugins.DataCollector
         /// Reads and filters the whole store on every call.
         /// </summary>
         public int GetFilesCount(int profileID) {
-            var _nodesList = GetFilesForProfile(profileID);
-            return _nodesList.Count;
+            var _filesList = GetFilesForProfile(profileID);
+            return _filesList.Count;
         }
         
     }

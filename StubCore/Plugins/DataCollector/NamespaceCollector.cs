@@ -22,15 +22,15 @@ namespace StubCore.Plugins.DataCollector
         /// Returns an empty list, never null; it logs an empty store and a profile with no
         /// namespaces separately.
         /// </summary>
-        public List<Entities.Namespace> GetNodesforProfile(int id)
+        public List<Entities.Namespace> GetNamespacesForProfile(int id)
         {
-            var nodesList = new List<Entities.Namespace>();
+            var namespacesList = new List<Entities.Namespace>();
             
             var list = GetFiles<Entities.Namespace>();
             if(list.Count>0)
             {
-                nodesList = list.Where(node => node.profileID == id).ToList();
-                if (nodesList.Count == 0) {
+                namespacesList = list.Where(space => space.profileID == id).ToList();
+                if (namespacesList.Count == 0) {
                     _logger.NoItemsFoundForProfile(id, namespFolder);
                 }
             }
@@ -38,7 +38,7 @@ namespace StubCore.Plugins.DataCollector
             {
                 _logger.ItemsListNotExists(namespFolder);
             }
-            return nodesList;
+            return namespacesList;
         }
     }
 }

@@ -58,7 +58,7 @@ namespace StubCore.Plugins.DataOperations
 
         public XElement ValidateResponse(XElement response)
         {
-            List<string> listOfMessegages = new List<string>();
+            List<string> listOfMessages = new List<string>();
 
             IEnumerable<XElement> responses = response.Elements("responses").Elements();
             foreach (var element in responses)
@@ -69,7 +69,7 @@ namespace StubCore.Plugins.DataOperations
                     var descendants = element.Descendants("error");
                     foreach (var err in descendants)
                     {
-                        listOfMessegages.Add(err.Value);
+                        listOfMessages.Add(err.Value);
                     }
                 }
             }
@@ -80,7 +80,7 @@ namespace StubCore.Plugins.DataOperations
             {
                 foreach (var err in errors)
                 {
-                    listOfMessegages.Add(err.Value);
+                    listOfMessages.Add(err.Value);
                 }
             }
             

@@ -195,12 +195,12 @@ namespace StubCore.Plugins.DataOperations
 
         public ProfileNodes AddNewNodeToList()
         {
-            ProfileNodes _node = new ProfileNodes();
-            _node.id = this._node.nodeName.Replace(' ', '-').Replace(':', '-').ToLower();
-            _node.keyName = this._node.nodeName;
-            _node.keyValue = this._node.nodeValue;
+            ProfileNodes _listNode = new ProfileNodes();
+            _listNode.id = _node.nodeName.Replace(' ', '-').Replace(':', '-').ToLower();
+            _listNode.keyName = _node.nodeName;
+            _listNode.keyValue = _node.nodeValue;
 
-            return _node;
+            return _listNode;
         }   
 
         public OperationResponse FindTempProfile()

@@ -62,8 +62,8 @@ namespace StubCore.Plugins.Helpers
                 }
             }
 
-            JsonDataOperationsClass myObject = new JsonDataOperationsClass();
-            return SaveFile(myObject.GetStringProfileData(_jprofile), route);
+            JsonDataOperationsClass jsonObject = new JsonDataOperationsClass();
+            return SaveFile(jsonObject.GetStringProfileData(_jprofile), route);
         }
 
         private static bool IsInsideFolder(string baseFolder, string path)
