@@ -1,6 +1,5 @@
 using StubCore.Entities.Response;
 using System.Collections.Generic;
-using System.Configuration;
 
 namespace StubCore.Configuration
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Configuration;
 using System.Collections.Specialized;
-using StubCore.Entities.Response;
 
 namespace StubCore.Configuration
 {

@@ -1,7 +1,5 @@
 using System.Net;
 using System.Xml.Linq;
-
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace StubCore.Entities

@@ -1,7 +1,6 @@
 using StubCore.Plugins.DataOperations;
 using StubCore.Plugins.Logging;
 using StubCore.Plugins.Repositories;
-using System;
 using System.Collections.Generic;
 
 namespace StubCore.Plugins.DataCollector

@@ -1,6 +1,4 @@
 using StubCore.Entities;
-using StubCore.Plugins.DataOperations;
-using StubCore.Plugins.Repositories;
 using System.Collections.Generic;
 using System.Linq;
 

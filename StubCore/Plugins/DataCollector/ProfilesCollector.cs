@@ -1,5 +1,4 @@
 using StubCore.Entities;
-using StubCore.Plugins.Repositories;
 using System.Linq;
 using MoreLinq;
 

@@ -1,7 +1,3 @@
-using StubCore.Entities;
-using StubCore.Plugins.DataOperations;
-using StubCore.Plugins.Repositories;
-
 namespace StubCore.Plugins.DataCollector
 {
     /// <summary>

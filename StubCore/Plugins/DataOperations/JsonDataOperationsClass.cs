@@ -1,5 +1,4 @@
 using StubCore.Entities;
-using br = System.Net;
 using System.Web.Script.Serialization;
 
 namespace StubCore.Plugins.DataOperations

@@ -1,5 +1,3 @@
-using Newtonsoft.Json;
-
 namespace StubCore.Plugins.DataOperations
 {
     /// <summary>

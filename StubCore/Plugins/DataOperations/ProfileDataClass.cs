@@ -1,10 +1,7 @@
 using System;
 using StubCore.Entities;
-using StubCore.Plugins;
 using StubCore.Plugins.Helpers;
 using System.Collections.Generic;
-using System.Web;
-using System.Web.UI;
 
 namespace StubCore.Plugins.DataOperations
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using StubCore.Plugins.FileOperations;
-using StubCore.Configuration;
 
 namespace StubCore.Plugins.FileOperations
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Net;
 using System.Web;
-using System.Web.Script.Serialization;
 using System.IO;
 using File = System.IO.File;
 using StubCore.Entities;

@@ -1,7 +1,3 @@
-using StubCore.Configuration;
-using StubCore.Plugins.FileOperations;
-using StubCore.Plugins.Routing;
-
 namespace StubCore.Plugins.Logging
 {
     /// <summary>

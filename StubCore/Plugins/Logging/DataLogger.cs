@@ -1,8 +1,3 @@
-using StubCore.Entities;
-using StubCore.Plugins.DataOperations;
-using StubCore.Plugins.Repositories;
-using StubCore.Entities.Old;
-
 namespace StubCore.Plugins.Logging
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using StubCore.Configuration;
 using StubCore.Entities;
 using StubCore.Plugins.DataOperations;
 using StubCore.Plugins.FileOperations;

@@ -1,9 +1,7 @@
 using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Serialization;
 using StubCore.Entities;
 using StubCore.Plugins.Helpers;
 using StubCore.Plugins.DataOperations;
-using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;

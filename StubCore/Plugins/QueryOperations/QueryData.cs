@@ -1,8 +1,5 @@
-using StubCore.Entities;
-using StubCore.Plugins;
 using StubCore.Plugins.Helpers;
 using StubCore.Plugins.DataOperations;
-using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Linq;

@@ -2,8 +2,6 @@ using System;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
-using System.Security.Cryptography;
-using StubCore.Plugins.Routing;
 
 namespace StubCore.Plugins.Routing
 {

@@ -1,8 +1,3 @@
-using StubCore.Entities;
-using System.Web;
-using StubCore.Plugins.DataCollector;
-using StubCore.Plugins.Routing;
-
 namespace StubCore.Plugins.Routing
 {
     public class RoutingOperations
