@@ -52,7 +52,7 @@ namespace WebService.ServiceInterface
                     };
                 else
                 {
-                    object _response = new object();
+                    object _response;
                     if (data._response._jsonResponse != null &&
                         !string.IsNullOrEmpty(data._response._jsonResponse.ToString()))
                     {

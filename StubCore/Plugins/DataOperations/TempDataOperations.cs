@@ -17,7 +17,7 @@ namespace StubCore.Plugins.DataOperations
         {
             _node = data;
             _type = type;
-            isActive = _node == null ? false : string.IsNullOrEmpty(_node.nodeName) ? false : true;
+            isActive = _node != null && !string.IsNullOrEmpty(_node.nodeName);
             _tempName = data == null ? null : data.tempID;
         }
 
@@ -78,7 +78,6 @@ namespace StubCore.Plugins.DataOperations
             if (isActive)
             {
                 string tempName = _tempName;
-                string type = _type;
                 NodeData data = _node;
 
                 if (_node.route == "edit")

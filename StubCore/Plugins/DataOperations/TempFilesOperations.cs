@@ -21,7 +21,7 @@ namespace StubCore.Plugins.DataOperations
         {
             _tempId = tempId;
             // With a null or empty temp id the temp-file merge is skipped in every method.
-            isActive = string.IsNullOrEmpty(tempId) ? false : true;
+            isActive = !string.IsNullOrEmpty(tempId);
         }
 
         public List<string> GetNodeTempData(Profile _profile)

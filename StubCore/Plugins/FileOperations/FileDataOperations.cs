@@ -61,7 +61,7 @@ namespace StubCore.Plugins.FileOperations
 
             try
             {
-                File.WriteAllText(@_path, input);
+                File.WriteAllText(_path, input);
             }
             catch (Exception)
             {

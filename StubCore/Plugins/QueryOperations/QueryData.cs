@@ -45,8 +45,7 @@ namespace StubCore.Plugins.QueryOperations
                         case "json":
                             XmlDocument doc = new XmlDocument();
                             doc.LoadXml(element.ToString());
-                            string v = JsonConvert.SerializeXmlNode(doc.DocumentElement);
-                            return v;
+                            return JsonConvert.SerializeXmlNode(doc.DocumentElement);
                         default:
                             return _qhelper.ValidateResponse(element);
                     }
