@@ -11,7 +11,7 @@ namespace StubCore.Plugins.DataCollector
     /// </summary>
     public class FrontCollector
     {
-        #region Constructors
+        #region Fields
         private readonly string _name;
         private readonly string _folder;
         private readonly bool _isRootLevel;

@@ -11,7 +11,7 @@ namespace StubCore.Plugins.FileOperations
     /// </summary>
     public class FileDataOperations
     {
-        #region Constructors
+        #region Fields
 
         private readonly string _root = "~/App_Data/";
 

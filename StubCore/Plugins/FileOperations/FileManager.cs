@@ -7,7 +7,7 @@ namespace StubCore.Plugins.FileOperations
     /// </summary>
     public class FileManager
     {
-        #region Constructors
+        #region Fields
         private readonly FileDataOperations _file;
         private readonly string _dataFolder = "Data";
         private readonly string _filesFolder = "Files";
